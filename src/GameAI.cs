@@ -17,9 +17,9 @@ public class GameAI : MonoBehaviour
         step = 1f;
 
         LinguisticVariable opponentPos = new LinguisticVariable("OpponentPosition");
-        // Position sets span -5 to 5. L and H are right triangles peaking at -2.5 and 5, so L has
-        // no upper slope past -2.5 and H covers the top edge.
-        var opponentPos_L = opponentPos.MembershipFunctions.AddTriangle("L", -5, -2.5, -2.5);
+        // Position sets span -5 to 5. L and H are right triangles peaking at -5 and 5, so L covers
+        // the bottom edge and H the top edge.
+        var opponentPos_L = opponentPos.MembershipFunctions.AddTriangle("L", -5, -5, -2.5);
         var opponentPos_ML = opponentPos.MembershipFunctions.AddTriangle("ML", -4, -2.5, -1);
         // M overlaps ML and MH only slightly (e.g. 1 to 1.5), so a value near 1.2 belongs to both
         // M and MH at low degree.
@@ -28,7 +28,7 @@ public class GameAI : MonoBehaviour
         var opponentPos_H = opponentPos.MembershipFunctions.AddTriangle("H", 2.5, 5, 5);
 
         LinguisticVariable ballPos = new LinguisticVariable("BallPosition");
-        var ballPos_L = ballPos.MembershipFunctions.AddTriangle("L", -5, -2.5, -2.5);
+        var ballPos_L = ballPos.MembershipFunctions.AddTriangle("L", -5, -5, -2.5);
         var ballPos_ML = ballPos.MembershipFunctions.AddTriangle("ML", -4, -2.5, -1);
         var ballPos_M = ballPos.MembershipFunctions.AddTriangle("M", -1.5, 0, 1.5);
         var ballPos_MH = ballPos.MembershipFunctions.AddTriangle("MH", 1, 2.5, 4);
@@ -130,7 +130,7 @@ public class GameAI : MonoBehaviour
         // myPos => paddle position relative to the middle line. Objective ~0
 
         // Predict ball's impact point
-        var impactPoint = fuzzyEngine.Defuzzify(new { ballDir, opponentPos, ballPos});
+        var impactPoint = fuzzyEngine.Defuzzify(new { BallDirection = ballDir, OpponentPosition = opponentPos, BallPosition = ballPos});
         // Example: an impact point of 0.25 with a paddle height of 2 gives an offset of 0.5.
         double newPos = (float)impactPoint*Paddle.height;
         // Paddle position + paddle hight/2

@@ -19,6 +19,7 @@ public class GameManager : MonoBehaviour
     private Paddle[] players = new Paddle[2];
 
     public void Init(GAME_TYPE GAME_TYPE) {
+        GameManager.GAME_TYPE = GAME_TYPE;
     }
 
     // Start is called before the first frame update

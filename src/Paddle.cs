@@ -72,9 +72,8 @@ public class Paddle : MonoBehaviour {
             if(input=="PLAYER_RIGHT"){
                 ball_x_sign = -1;
             }
-            // Multiplying the whole vector by -1 for the right paddle flips both x and y, so that
-            // paddle sends the ball left.
-            ball.setDirection(new Vector2(ball_x_dir, ball_y_dir) * ball_x_sign);
+            // Only x changes sign for the right paddle, so that paddle sends the ball left.
+            ball.setDirection(new Vector2(ball_x_dir * ball_x_sign, ball_y_dir));
         }
     }
 
