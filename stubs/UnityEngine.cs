@@ -78,6 +78,8 @@ namespace UnityEngine
     {
         public virtual string name { get; set; }
 
+        public static T[] FindObjectsOfType<T>() where T : Object => SceneManager.objects.SelectMany(o => o.components.OfType<T>()).ToArray();
+
         // Clones the original's GameObject with its components' field values; the clone joins the
         // loaded scene.
         public static T Instantiate<T>(T original) where T : Component
