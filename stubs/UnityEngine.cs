@@ -94,7 +94,7 @@ namespace UnityEngine
                 if (copy is MonoBehaviour b) b.started = false;
                 clone.components.Add(copy);
             }
-            foreach (MonoBehaviour b in clone.components.OfType<MonoBehaviour>().ToList()) b.Send("Awake");
+            clone.Send("Awake");
             return (T)clone.components[source.components.IndexOf(original)];
         }
     }
@@ -128,6 +128,12 @@ namespace UnityEngine
         }
 
         public T GetComponent<T>() => components.OfType<T>().FirstOrDefault();
+
+        // Sends the message to each behaviour on this object that has the method.
+        internal void Send(string message, params object[] args)
+        {
+            foreach (MonoBehaviour b in components.OfType<MonoBehaviour>().ToList()) b.Send(message, args);
+        }
         public static GameObject Find(string name) => SceneManager.objects.FirstOrDefault(o => o.name == name);
         public static GameObject FindGameObjectWithTag(string tag) => SceneManager.objects.FirstOrDefault(o => o.tag == tag);
     }
@@ -208,8 +214,8 @@ namespace UnityEngine
                     var pair = (colliders[i].gameObject, colliders[j].gameObject);
                     touching.Add(pair);
                     if (contacts.Contains(pair)) continue;
-                    foreach (MonoBehaviour m in pair.Item1.components.OfType<MonoBehaviour>().ToList()) m.Send("OnTriggerEnter2D", colliders[j]);
-                    foreach (MonoBehaviour m in pair.Item2.components.OfType<MonoBehaviour>().ToList()) m.Send("OnTriggerEnter2D", colliders[i]);
+                    pair.Item1.Send("OnTriggerEnter2D", colliders[j]);
+                    pair.Item2.Send("OnTriggerEnter2D", colliders[i]);
                 }
             contacts = touching;
         }
