@@ -173,7 +173,7 @@ namespace UnityEngine
 
     public class Camera : Component
     {
-        public static Camera main => SceneManager.objects.Select(o => o.GetComponent<Camera>()).FirstOrDefault(c => c != null);
+        public static Camera main => FindObjectsOfType<Camera>().FirstOrDefault();
 
         // Orthographic at the origin with size 5: world y runs from -5 to 5, x as the screen's aspect.
         public Vector3 ScreenToWorldPoint(Vector3 p)
@@ -204,9 +204,9 @@ namespace UnityEngine
             if (scene != SceneManager.objects) return;
 
             var touching = new HashSet<(GameObject, GameObject)>();
-            List<Collider2D> colliders = scene.Select(o => o.GetComponent<Collider2D>()).Where(c => c != null).ToList();
-            for (int i = 0; i < colliders.Count; i++)
-                for (int j = i + 1; j < colliders.Count; j++)
+            Collider2D[] colliders = Object.FindObjectsOfType<Collider2D>();
+            for (int i = 0; i < colliders.Length; i++)
+                for (int j = i + 1; j < colliders.Length; j++)
                 {
                     Transform a = colliders[i].transform, b = colliders[j].transform;
                     if (Math.Abs(a.position.x - b.position.x) >= (a.localScale.x + b.localScale.x) / 2
