@@ -7,7 +7,8 @@ using UnityEngine.SceneManagement;
 
 public static class Program
 {
-    public const float FrameLength = 1f / 60;
+    public const int FramesPerSecond = 60;
+    public const float FrameLength = 1f / FramesPerSecond;
     public static MenuScript menu;
     public static TextMeshProUGUI score;
 
@@ -49,7 +50,8 @@ public static class Program
         SceneManager.LoadScene("Menu");
         menu.StartGame(args[0]);
         string shown = null;
-        for (int frame = 0; frame < int.Parse(args[1]) * 60; frame++)
+        int frames = int.Parse(args[1]) * FramesPerSecond;
+        for (int frame = 0; frame < frames; frame++)
         {
             Player.Frame(FrameLength);
             if (score.text != shown) Console.WriteLine("Score: " + (shown = score.text));
